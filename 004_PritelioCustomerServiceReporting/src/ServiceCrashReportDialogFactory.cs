@@ -1,0 +1,62 @@
+using System;
+using System.Windows.Forms;
+
+namespace Pritelio.CustomerService.Reporting
+{
+	/// <summary>
+	/// Hands the report to a callback instead of showing UI; the factory arguments are ignored and
+	/// every dialog shares the same action.
+	/// </summary>
+	public class ServiceCrashReportDialogFactory : ICreateCrashReportDialogs
+	{
+		private readonly Action<Report> action;
+
+		public ServiceCrashReportDialogFactory(Action<Report> action)
+		{
+			this.action = action;
+		}
+
+		public ICrashReportDialog CreateCrashReportDialog(string programName)
+		{
+			return new ServiceCrashReportDialog(action);
+		}
+
+		public IWpfDialog CreateWpfSubmitCrashReportDialog(Report crashReport)
+		{
+			return new ServiceCrashReportDialog(action);
+		}
+
+		public IWinFormsDialog CreateWinFormsSubmitCrashReportDialog(Report crashReport)
+		{
+			return new ServiceCrashReportDialog(action);
+		}
+
+		private class ServiceCrashReportDialog : ICrashReportDialog, IWinFormsDialog, IWpfDialog
+		{
+			private readonly Action<Report> action;
+
+			public ServiceCrashReportDialog(Action<Report> action)
+			{
+				this.action = action;
+			}
+
+			/// <summary>
+			/// Invokes the action with whatever Report was assigned, which is null if none was set.
+			/// </summary>
+			public DialogResult ShowDialog()
+			{
+				action(Report);
+				return DialogResult.OK;
+			}
+			/// <summary>
+			/// The WPF path reports success without running the action.
+			/// </summary>
+			bool? IWpfDialog.ShowDialog()
+			{
+				return true;
+			}
+
+			public Report Report { get; set; }
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace WcfRawDataReaderClient
+{
+    public class UnsupportedRawDataFormatException : Exception
+    {
+        public UnsupportedRawDataFormatException()
+        {
+        }
+    }
+}
