@@ -14,6 +14,8 @@ namespace Pritelio.Lcms.Search
         public Single Mass { get; set; }
         public Single Charge { get; set; }
         public Single Intensity { get; set; }
+        public Single ExpectedIntensity { get; set; }
         public Single Drift { get; set; }
+        public Boolean IsMatched { get; set; }
     }
 }

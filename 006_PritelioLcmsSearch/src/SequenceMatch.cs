@@ -33,6 +33,10 @@ namespace Pritelio.Lcms.Search
         /// </summary>
         public int End { get; set; }
 
+        public char PrecedingAminoAcid { get; set; }
+
+        public char FollowingAminoAcid { get; set; }
+
         /// <summary>
         /// Fraction from 0 to 1.0 indicating the percentage of the peptide
         /// sequence that is covered by the

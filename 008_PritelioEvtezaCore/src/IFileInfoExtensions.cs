@@ -1,4 +1,5 @@
 using System.IO;
+using System.IO.Abstractions;
 using System.Runtime.InteropServices;
 using Microsoft.Win32.SafeHandles;
 
