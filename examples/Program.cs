@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using Pritelio.Atlanta.CsvParse;
 using Pritelio.Evteza.Core;
 using Pritelio.Lcms.Search;
 
@@ -13,6 +16,7 @@ namespace Example
     {
         private static readonly Dictionary<string, Func<string[], int>> Commands = new Dictionary<string, Func<string[], int>>
         {
+            { "csv", Csv },
             { "search", Search },
             { "core", Core },
         };
@@ -26,6 +30,32 @@ namespace Example
                 return 1;
             }
             return command(args.Skip(1).ToArray());
+        }
+
+        // 003: csv <file> <numeric columns, comma-separated> <other columns, comma-separated>
+        private static int Csv(string[] args)
+        {
+            var numeric = args[1].Split(',');
+            var other = args.Length > 2 ? args[2].Split(',') : new string[0];
+            CultureInfo culture;
+            using (var reader = File.OpenText(args[0]))
+            {
+                culture = CsvFormatSniffer.SniffCultureFromFile(reader, numeric, other);
+            }
+            Console.WriteLine("culture: '{0}', list separator '{1}', decimal separator '{2}'", culture.Name,
+                culture.TextInfo.ListSeparator, culture.NumberFormat.NumberDecimalSeparator);
+            using (var csv = new CsvReader(File.OpenText(args[0]), true, culture.TextInfo.ListSeparator[0]))
+            {
+                CsvWriting.WriteLine(culture, Console.Out, numeric.Concat(other));
+                while (csv.ReadNextRecord())
+                {
+                    CsvWriting.WriteLine(culture, Console.Out, numeric
+                        .Select(c => csv[csv.GetFieldIndex(c)])
+                        .Select(f => (object)(f.Length == 0 ? double.NaN : double.Parse(f, culture)))
+                        .Concat(other.Select(c => csv[csv.GetFieldIndex(c)])));
+                }
+            }
+            return 0;
         }
 
         // 006: search b -h2o y "" ... (fragment/loss pairs)
