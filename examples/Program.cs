@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Pritelio.Atlanta.CsvParse;
+using Pritelio.CustomerService.Reporting;
 using Pritelio.Evteza.Core;
 using Pritelio.Lcms.Search;
 
@@ -17,6 +18,8 @@ namespace Example
         private static readonly Dictionary<string, Func<string[], int>> Commands = new Dictionary<string, Func<string[], int>>
         {
             { "csv", Csv },
+            { "report-form", ReportForm },
+            { "report-silent", ReportSilent },
             { "search", Search },
             { "core", Core },
         };
@@ -56,6 +59,33 @@ namespace Example
                 }
             }
             return 0;
+        }
+
+        // 004: report-form [request]: SubmitForm for a sample report (untick the computer
+        // specification under Mono)
+        private static int ReportForm(string[] args)
+        {
+            var report = new Report
+            {
+                Contact = Report.CreateContactNode("Example", null).OuterXml,
+                Details = "<SampleDetails>An example report</SampleDetails>"
+            };
+            using (var form = new SubmitForm { Report = report })
+            {
+                form.SubmissionType = args.Contains("request") ? SubmissionType.Request : SubmissionType.Report;
+                Console.WriteLine("SubmitForm closed: {0}", form.ShowDialog());
+            }
+            return 0;
+        }
+
+        // 004: report-silent <changeset>: experience-tracking data sent to the ReportServiceUrl
+        // of Example.exe.config
+        private static int ReportSilent(string[] args)
+        {
+            var sent = ReportSubmitterForExperienceTracking.SubmitSilentlyViaWeb("Example", null,
+                System.Text.Encoding.UTF8.GetBytes("used: " + string.Join(" ", Commands.Keys)), args.FirstOrDefault() ?? "local");
+            Console.WriteLine(sent ? "submitted" : "not submitted");
+            return sent ? 0 : 1;
         }
 
         // 006: search b -h2o y "" ... (fragment/loss pairs)

@@ -152,10 +152,8 @@ namespace Pritelio.CustomerService.Reporting
 				return false;
 			}
 
-			// The result of saving is not used; the caller is always told it succeeded once
-			// preparation passes.
-			var success = report.ReportToFile(DefaultFileName);
-			return true;
+			// False when the user cancels the save dialog or the file can't be written.
+			return report.ReportToFile(DefaultFileName);
 		}
 
 		private string DefaultFileName

@@ -4,8 +4,8 @@ using System.Windows.Forms;
 namespace Pritelio.CustomerService.Reporting
 {
 	/// <summary>
-	/// Hands the report to a callback instead of showing UI; the factory arguments are ignored and
-	/// every dialog shares the same action.
+	/// Hands the report to a callback instead of showing UI; the program name is ignored and every
+	/// dialog shares the same action.
 	/// </summary>
 	public class ServiceCrashReportDialogFactory : ICreateCrashReportDialogs
 	{
@@ -23,12 +23,12 @@ namespace Pritelio.CustomerService.Reporting
 
 		public IWpfDialog CreateWpfSubmitCrashReportDialog(Report crashReport)
 		{
-			return new ServiceCrashReportDialog(action);
+			return new ServiceCrashReportDialog(action) { Report = crashReport };
 		}
 
 		public IWinFormsDialog CreateWinFormsSubmitCrashReportDialog(Report crashReport)
 		{
-			return new ServiceCrashReportDialog(action);
+			return new ServiceCrashReportDialog(action) { Report = crashReport };
 		}
 
 		private class ServiceCrashReportDialog : ICrashReportDialog, IWinFormsDialog, IWpfDialog
@@ -48,11 +48,9 @@ namespace Pritelio.CustomerService.Reporting
 				action(Report);
 				return DialogResult.OK;
 			}
-			/// <summary>
-			/// The WPF path reports success without running the action.
-			/// </summary>
 			bool? IWpfDialog.ShowDialog()
 			{
+				action(Report);
 				return true;
 			}
 

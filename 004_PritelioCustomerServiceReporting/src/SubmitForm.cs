@@ -13,7 +13,7 @@ using PaintEventArgs=System.Windows.Forms.PaintEventArgs;
 
 namespace Pritelio.CustomerService.Reporting
 {
-	public class SubmitForm : System.Windows.Forms.Form, IWinFormsDialog
+	public class SubmitForm : System.Windows.Forms.Form, IWinFormsDialog, ICrashReportDialog
 	{
 		private System.Windows.Forms.ImageList images;
 		private System.Windows.Forms.Panel webIcon;

@@ -75,10 +75,8 @@ namespace Pritelio.CustomerService.Reporting
 		{
 			// Wraps the WPF window handle so the WinForms message boxes can parent to it.
 			var notifyAboutReportSendingFail = new TellUserAboutReportSendingFailWithMessageBox(System.Windows.Forms.Control.FromHandle(owner.Handle));
-			// Always submits as a report whatever SubmissionType holds, so the missing-address
-			// check always applies.
 			return new ReportSubmitter(notifyAboutReportSendingFail,
-				EmailAddress, AgreeToBeContacted, report, SubmissionType.Report, IncludeComputerSpecification)
+				EmailAddress, AgreeToBeContacted, report, submissionType, IncludeComputerSpecification)
 			{
 				BeginSleepCursor = () => { Cursor = Cursors.Wait; },
 				EndSleepCursor = () => { Cursor = Cursors.Arrow; },

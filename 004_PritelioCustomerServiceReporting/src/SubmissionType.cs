@@ -1,0 +1,9 @@
+namespace Pritelio.CustomerService.Reporting
+{
+	public enum SubmissionType
+	{
+		Report,
+		Request,
+		FailedSubmitRequest
+	}
+}
