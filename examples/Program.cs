@@ -78,14 +78,30 @@ namespace Example
             return 0;
         }
 
-        // 004: report-silent <changeset>: experience-tracking data sent to the ReportServiceUrl
-        // of Example.exe.config
+        // 004: report-silent <changeset>: experience-tracking data sent, with no UI, to the
+        // ReportServiceUrl of Example.exe.config. SubmitSilentlyViaWeb does the same with the
+        // computer specification, which is Windows only, so under Mono it is left out here.
         private static int ReportSilent(string[] args)
         {
-            var sent = ReportSubmitterForExperienceTracking.SubmitSilentlyViaWeb("Example", null,
-                System.Text.Encoding.UTF8.GetBytes("used: " + string.Join(" ", Commands.Keys)), args.FirstOrDefault() ?? "local");
+            var data = System.Text.Encoding.UTF8.GetBytes("used: " + string.Join(" ", Commands.Keys));
+            var sent = Type.GetType("Mono.Runtime") == null
+                ? ReportSubmitterForExperienceTracking.SubmitSilentlyViaWeb("Example", null, data, args.FirstOrDefault() ?? "local")
+                : SubmitSilentlyWithoutComputerSpecification(data, args.FirstOrDefault() ?? "local");
             Console.WriteLine(sent ? "submitted" : "not submitted");
             return sent ? 0 : 1;
+        }
+
+        private static bool SubmitSilentlyWithoutComputerSpecification(byte[] data, string changeset)
+        {
+            var report = new Report
+            {
+                Contact = Report.CreateContactNode("Example", null).OuterXml,
+                Details = "<ExperienceTrackingReport/>",
+                GetCustomerExperienceTrackingData = () => data,
+                UseGuiToDisplayMessagesToUser = false
+            };
+            report.AddExtraDetails("Changeset", changeset);
+            return new ReportSubmitter(new IgnoreNotificationsAboutSendingFail(), string.Empty, false, report, SubmissionType.Report, false).SendViaWeb();
         }
 
         // 006: search b -h2o y "" ... (fragment/loss pairs)
