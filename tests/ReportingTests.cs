@@ -56,6 +56,7 @@ namespace Tests
             var folder = Helpers.StartReportService();
             var form = ShowForm(Helpers.SampleReport());
             Helpers.Find<CheckBox>(form, "contactable").Checked = true;
+            Helpers.Find<TextBox>(form, "emailAddress").Text = "";
             var shown = Helpers.CloseDialogsDuring(() => Helpers.Find<Button>(form, "web").PerformClick());
 
             Assert.False(form.IsDisposed);
