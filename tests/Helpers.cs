@@ -101,6 +101,19 @@ namespace Tests
             return (T)parent.Controls.Find(name, true).Single();
         }
 
+        /// <summary>
+        /// A path in the repository, found from the test assembly's folder.
+        /// </summary>
+        public static string RepositoryPath(string relative)
+        {
+            var folder = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(folder.FullName, "stubs")))
+            {
+                folder = folder.Parent;
+            }
+            return Path.Combine(folder.FullName, relative);
+        }
+
         public static Report SampleReport()
         {
             return new Report

@@ -37,7 +37,7 @@ namespace BrukerFolderReaderService {
 			// The counter starts at 0 and is pre-incremented, so the first index read is 1.
 			while (result == null && ++curentScanNumber <= spectra.Count) {
 				result = ReadCurrentScan();
-				if (result == null || result.Masses.Length == 0)
+				if (result == null || result.Masses[0].Length == 0)
 					result = null;
 			}
 			Current = result;

@@ -71,7 +71,7 @@ namespace BrukerFolderReaderService {
 			var peak2 = CreatePeak(calibrantMz + 1.00335483780 / calibrantCharge, masses, intensities, indicatedDataType);
 			if (peak2 == null || peak1 == null || peak1.Intensity < IntensityCutoff)
 				return double.NaN;
-			double mzDelta = peak1.MZ - peak2.MZ + 1.00335483780;
+			double mzDelta = peak1.MZ - peak2.MZ + 1.00335483780 / calibrantCharge;
 			if (mzDelta > MzWindow / 10.0)
 				return double.NaN;
 			return calibrantMz - peak1.MZ;
@@ -105,8 +105,7 @@ namespace BrukerFolderReaderService {
 
 		/// <summary>
 		/// Each edge walks outward from the apex while intensity keeps falling. Samples from the
-		/// left edge up to, but not including, the right edge go to the builder. A single-point
-		/// peak gives null.
+		/// left edge through the right edge go to the builder. A single-point peak gives null.
 		/// </summary>
 		private PeakPoint CreateProfiledPeak(double calibrantMz, float[] masses, float[] intensities) {
 			int peakIndex = FindPeakIndex(calibrantMz, masses, intensities);
@@ -116,7 +115,7 @@ namespace BrukerFolderReaderService {
 			int rightIndex = FindPeakEdgeIndex(peakIndex, intensities, +1);
 			var peakBuilder = new PeakModelBuilder();
 			int index;
-			for (index = leftIndex; index < rightIndex; index++)
+			for (index = leftIndex; index <= rightIndex; index++)
 				peakBuilder.Add(new LcmsSample(masses[index], intensities[index]), false);
 			if (leftIndex == rightIndex)
 				return null;
@@ -126,7 +125,7 @@ namespace BrukerFolderReaderService {
 
 		private static int FindPeakEdgeIndex(int startIndex, float[] intensities, int delta) {
 			int result = startIndex;
-			for (int index = startIndex + delta; index > 0 && index < intensities.Length; index += delta) {
+			for (int index = startIndex + delta; index >= 0 && index < intensities.Length; index += delta) {
 				if (intensities[index] >= intensities[result])
 					break;
 				result = index;
