@@ -7,6 +7,7 @@ using Pritelio.Atlanta.CsvParse;
 using Pritelio.CustomerService.Reporting;
 using Pritelio.Evteza.Core;
 using Pritelio.Lcms.Search;
+using WcfRawDataReaderClient;
 
 namespace Example
 {
@@ -21,6 +22,8 @@ namespace Example
             { "report-form", ReportForm },
             { "report-silent", ReportSilent },
             { "search", Search },
+            { "wizard", Wizard },
+            { "adapter", Adapter },
             { "core", Core },
         };
 
@@ -102,6 +105,41 @@ namespace Example
             };
             report.AddExtraDetails("Changeset", changeset);
             return new ReportSubmitter(new IgnoreNotificationsAboutSendingFail(), string.Empty, false, report, SubmissionType.Report, false).SendViaWeb();
+        }
+
+        // 005: wizard: the import wizard with two pages (needs a display)
+        private static int Wizard(string[] args)
+        {
+            using (var wizard = new ImportWizard())
+            {
+                wizard.AddPage(new WizardPage("Select your runs", "Tick to confirm the runs are chosen.", "The runs are chosen"));
+                wizard.AddPage(new WizardPage("Import", "Tick to confirm the import.", "Import these runs"));
+                Console.WriteLine("wizard closed: {0}", wizard.ShowDialog());
+            }
+            return 0;
+        }
+
+        // 005: adapter <scan file>...: SingleBinGenericDataReader over the example's text scan reader
+        private static int Adapter(string[] args)
+        {
+            TextScanFileReader.Files = args;
+            IGenericDataReader adapter = new SingleBinGenericDataReader<TextScanFileReader>();
+            foreach (var file in adapter.OpenFiles(null))
+            {
+                Console.WriteLine("{0} ({1})", file["name"], file["fileName"]);
+                using (var reader = adapter.CreateReader((string)file["fileName"], (byte[])file["parameters"]))
+                {
+                    IDictionary<string, object> scan;
+                    while ((scan = adapter.ReadNextScan(reader)) != null)
+                    {
+                        var processed = double.IsNaN((double)scan["precursor"]) ? adapter.PostProcessMSMethods(reader, scan) : scan;
+                        Console.WriteLine("  scan {0} at {1}, precursor {2}: {3} peaks, {4} after post-processing", scan["scanNumber"], scan["retentionTime"],
+                            scan["precursor"], ((float[])scan["masses"]).Length, ((Array)processed["masses"]).Length);
+                    }
+                    Console.WriteLine("  " + adapter.GetConversionDetails(reader));
+                }
+            }
+            return 0;
         }
 
         // 006: search b -h2o y "" ... (fragment/loss pairs)
