@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Composition.Hosting;
+using System.ComponentModel.Composition.Primitives;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -7,6 +9,7 @@ using Pritelio.Atlanta.CsvParse;
 using Pritelio.CustomerService.Reporting;
 using Pritelio.Evteza.Core;
 using Pritelio.Lcms.Search;
+using ThermoRawFileReaderClient;
 using WcfRawDataReaderClient;
 
 namespace Example
@@ -24,6 +27,8 @@ namespace Example
             { "search", Search },
             { "wizard", Wizard },
             { "adapter", Adapter },
+            { "host", Host },
+            { "inclusion-list", InclusionList },
             { "core", Core },
         };
 
@@ -140,6 +145,87 @@ namespace Example
                 }
             }
             return 0;
+        }
+
+        private static readonly string[] ImportContracts =
+        {
+            "Pritelio.Evteza.Lcms.MsDataImportCreateJobMethod2",
+            "Pritelio.Evteza.Metabolomics.MsDataImportCreateJobMethod2"
+        };
+
+        /// <summary>
+        /// The desktop application's part: the exports of a contract in the plug-in assembly.
+        /// </summary>
+        private static IEnumerable<Export> PluginExports(string contract)
+        {
+            var container = new CompositionContainer(new AssemblyCatalog(typeof(SharedReader).Assembly));
+            return container.GetExports(new ImportDefinition(e => e.ContractName == contract, contract, ImportCardinality.ZeroOrMore, false, false));
+        }
+
+        // 009: host <file.raw>...: finds the Thermo import methods by contract and calls into them
+        private static int Host(string[] args)
+        {
+            foreach (var export in ImportContracts.SelectMany(PluginExports))
+            {
+                Console.WriteLine("{0}: {1} [{2}]", export.Definition.ContractName, export.Metadata["Name"], export.Metadata["MethodIdentifier"]);
+                var method = (IGenericDataReader)export.Value;
+                foreach (var file in ((SharedReader)method).ChooseSamples(args))
+                {
+                    Console.WriteLine("  chosen {0}, tag '{1}'", file["fileName"], file["fileNameTag"]);
+                }
+                try
+                {
+                    foreach (var stream in method.Streams(args[0], new byte[0]))
+                    {
+                        Console.WriteLine("  stream of {0} bytes", stream.Length);
+                        stream.Dispose();
+                    }
+                    method.CreateReader(args[0], new byte[0]).Dispose();
+                }
+                catch (InvalidOperationException e)
+                {
+                    Console.WriteLine("  {0}: {1}", e.GetType().Name, e.Message);
+                }
+                using (var reader = new ApplicationSideDictionaryScanReader(new TextScanFileReader().CreateReader(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "scans.txt"), null)))
+                {
+                    Console.WriteLine("  first scan's filter strength multiplier: {0}", method.ReadNextScan(reader)["filterStrengthMultiplier"] ?? "not set");
+                }
+            }
+            return 0;
+        }
+
+        // 009: inclusion-list <output file> [extra minutes]: the MEF writer asks for the extra
+        // time in its dialog; with the minutes given, the explicit overload writes without one
+        private static int InclusionList(string[] args)
+        {
+            var peaks = new[] { Peak(445.1201, 10.0, 10.5), Peak(445.1204, 10.6, 11.0), Peak(512.2612, 20.0, 21.0), Peak(445.1199, 30.0, 30.5) };
+            using (var stream = File.Create(args[0]))
+            {
+                if (args.Length > 1)
+                {
+                    ThermoFinniganInclusionListExporter.Export(peaks, stream, TimeSpan.FromMinutes(double.Parse(args[1], CultureInfo.InvariantCulture)));
+                }
+                else
+                {
+                    var export = PluginExports("Pritelio.Evteza.Lcms.InclusionListWriter2").Single();
+                    Console.WriteLine("{0} ({1})", export.Metadata["Name"], export.Metadata["FileFilter"]);
+                    var write = (Action<IEnumerable<IDictionary<string, object>>, Stream>)((ExportedDelegate)export.Value)
+                        .CreateDelegate(typeof(Action<IEnumerable<IDictionary<string, object>>, Stream>));
+                    write(peaks, stream);
+                }
+            }
+            Console.Write(File.ReadAllText(args[0]));
+            return 0;
+        }
+
+        private static IDictionary<string, object> Peak(double mz, double startMinutes, double endMinutes)
+        {
+            return new Dictionary<string, object>
+            {
+                { "mz", mz },
+                { MsmsImportExport.PeakToExportFormat.RetentionTimeStartKey, TimeSpan.FromMinutes(startMinutes) },
+                { MsmsImportExport.PeakToExportFormat.RetentionTimeEndKey, TimeSpan.FromMinutes(endMinutes) }
+            };
         }
 
         // 006: search b -h2o y "" ... (fragment/loss pairs)

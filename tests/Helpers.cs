@@ -64,7 +64,7 @@ namespace Tests
         /// Runs the action while closing every form that opens meanwhile, such as a message box,
         /// and gives the captions and control texts those forms showed.
         /// </summary>
-        public static List<string> CloseDialogsDuring(Action action)
+        public static List<string> CloseDialogsDuring(Action action, Action<Form> beforeClosing = null)
         {
             var keepOpen = Application.OpenForms.Cast<Form>().ToList();
             var texts = new List<string>();
@@ -75,6 +75,7 @@ namespace Tests
                     foreach (var form in Application.OpenForms.Cast<Form>().Where(f => !keepOpen.Contains(f)).ToList())
                     {
                         texts.Add(form.Text + ": " + string.Join(" | ", AllControls(form).Select(c => c.Text).Where(t => !string.IsNullOrEmpty(t))));
+                        beforeClosing?.Invoke(form);
                         form.Close();
                     }
                 };

@@ -104,7 +104,7 @@ namespace ThermoRawFileReaderClient
             return new ApplicationSideDictionaryScanReader(fileName, parameters, serviceExe);
         }
 
-        public IEnumerable<Stream> Streams(string fileName)
+        public IEnumerable<Stream> Streams(string fileName, byte[] parameters)
         {
             try
             {
