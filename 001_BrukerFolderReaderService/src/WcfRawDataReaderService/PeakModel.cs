@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -39,15 +38,9 @@ namespace WcfRawDataReaderService {
 			samples.Add(sample);
 		}
 
-		/// <summary>
-		/// Needs at least one sample with a positive intensity.
-		/// </summary>
 		public PeakModel CreatePeakModel() {
-			double totalIntensity = samples.Sum(s => (double)s.Intensity);
-			if (!(totalIntensity > 0))
-				throw new InvalidOperationException("A peak model needs samples with intensity.");
 			return new PeakModel {
-				MZ = (float)(samples.Sum(s => (double)s.Mz * s.Intensity) / totalIntensity),
+				MZ = (float)(samples.Sum(s => (double)s.Mz * s.Intensity) / samples.Sum(s => (double)s.Intensity)),
 				Intensity = samples.Max(s => s.Intensity)
 			};
 		}
