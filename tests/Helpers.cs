@@ -48,8 +48,13 @@ namespace Tests
             return folder;
         }
 
+        /// <summary>
+        /// Runs the reporting settings' one-time upgrade first, as the submit dialog does, so that
+        /// its reload does not drop the address set here.
+        /// </summary>
         public static void PointReportServiceAt(string url)
         {
+            SettingsAccess.Upgrade();
             ReportingSettings()["ReportServiceUrl"] = url;
         }
 

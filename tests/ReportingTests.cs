@@ -75,6 +75,11 @@ namespace Tests
             Assert.False(Helpers.Find<CheckBox>(request, "contactable").Visible);
             Assert.True(Helpers.Find<CheckBox>(report, "contactable").Visible);
             Assert.True(request.Height < report.Height);
+            foreach (var saveLabel in new[] { report, request }.Select(f => Helpers.Find<Label>(f, "saveLabel")))
+            {
+                Assert.EndsWith("later.", saveLabel.Text);
+                Assert.True(saveLabel.GetPreferredSize(new System.Drawing.Size(saveLabel.Width, 0)).Height <= saveLabel.Height, saveLabel.Text + " is cut off");
+            }
             request.Close();
 
             Helpers.Find<CheckBox>(report, "contactable").Checked = false;
