@@ -1,4 +1,5 @@
 using System;
+using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.IO;
 using System.Reactive.Concurrency;
@@ -7,7 +8,9 @@ using System.Reactive.Subjects;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Microsoft.CSharp;
 using Pritelio.Atlanta.Extensions;
+using Pritelio.Atlanta.Program;
 using Pritelio.Atlanta.Readers;
 using Pritelio.Atlanta.Utilities;
 using Xunit;
@@ -82,6 +85,20 @@ namespace Tests
             disposable.DisposeIfNotNull();
             Assert.True(disposable.Disposed);
             ((IDisposable)null).DisposeIfNotNull();
+        }
+
+        [Fact]
+        public void ProgramVersionInfoOfAnEntryAssemblyWithoutProductOrCompany()
+        {
+            var exe = Path.Combine(Helpers.TempFolder().FullName, "Bare.exe");
+            var options = new CompilerParameters(new[] { typeof(ProgramVersionInfo).Assembly.Location }, exe) { GenerateExecutable = true };
+            var compiled = new CSharpCodeProvider().CompileAssemblyFromSource(options,
+                "static class Bare { static void Main() { System.AppDomain.CurrentDomain.SetData(\"product\", Pritelio.Atlanta.Program.ProgramVersionInfo.Product); } }");
+            Assert.Empty(compiled.Errors);
+            var domain = AppDomain.CreateDomain("bare", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory });
+            domain.ExecuteAssembly(exe);
+            Assert.Equal(string.Empty, domain.GetData("product"));
+            AppDomain.Unload(domain);
         }
     }
 }

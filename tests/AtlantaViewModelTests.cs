@@ -130,6 +130,12 @@ namespace Tests
             Assert.Empty(collection);
             Assert.Equal(1, collectionChanges);
             Assert.Equal(new[] { "Size" }, forwarded);
+
+            var second = new Item();
+            collection.Add(second);
+            collection.Clear();
+            second.Size = 4;
+            Assert.Equal(new[] { "Size" }, forwarded);
         }
 
         [Fact]

@@ -183,6 +183,12 @@ namespace Tests
             wrongCharge.Calibrate(unchanged, new float[] { 1000, 300, 800, 300 }, ProfiledOrCentroided.Centroided);
             Assert.Equal(322.0431f, unchanged[0]);
             Assert.Equal(400.0, wrongCharge.Calibrate(400.0));
+
+            // An isotope 0.01 further off than its spacing is not the calibrant's isotope.
+            var farIsotope = Calibrator();
+            var unfitted = new[] { 322.0431f, 323.0565f, 461.5005f, 462.0022f };
+            farIsotope.Calibrate(unfitted, new float[] { 1000, 300, 800, 300 }, ProfiledOrCentroided.Centroided);
+            Assert.Equal(322.0431f, unfitted[0]);
         }
 
         [Fact]

@@ -26,6 +26,9 @@ namespace Tests
             var anonymous = RecordPluginUserAction.FromAnonymousType("Search", new { Count = 3, Engine = "x" });
             Assert.Equal(new[] { "Count=\"3\"", "Engine=\"x\"" }, anonymous.Attributes.Select(a => a.ToString()));
             Assert.Null(anonymous.TimeTaken);
+
+            var withNull = RecordPluginUserAction.FromAnonymousType("Search", new { Engine = (string)null });
+            Assert.Equal("Engine=\"\"", withNull.Attributes.Single().ToString());
         }
     }
 }

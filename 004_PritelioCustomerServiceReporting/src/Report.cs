@@ -184,10 +184,10 @@ namespace Pritelio.CustomerService.Reporting {
             var reportTempLocation = WriteReportToTemporaryFile(defaultFileName);
 
             var fileForMailto = @"""""" + reportTempLocation.Replace("\\", "\\\\") + @""""""; // will escape back-slashes in the middle of a uri ('%5C%5C')
-            var bodyForMailto = string.Format(System.Globalization.CultureInfo.InvariantCulture, Resources.MailNote, Path.GetFileName(reportTempLocation), reportTempLocation, note);
+            var bodyForMailto = string.Format(System.Globalization.CultureInfo.InvariantCulture, Resources.MailNote, Path.GetFileName(reportTempLocation), reportTempLocation, Uri.EscapeDataString(note));
             bodyForMailto = bodyForMailto.Replace("\r", Uri.HexEscape('\r'));
             bodyForMailto = bodyForMailto.Replace("\n", Uri.HexEscape('\n'));
-            var messageUri = string.Format(System.Globalization.CultureInfo.InvariantCulture, @"mailto:{0}&Subject={1}&Body={3}&Attachment={2}", address, subject, fileForMailto, bodyForMailto);
+            var messageUri = string.Format(System.Globalization.CultureInfo.InvariantCulture, @"mailto:{0}?Subject={1}&Body={3}&Attachment={2}", address, Uri.EscapeDataString(subject), fileForMailto, bodyForMailto);
             try {
                 System.Diagnostics.Process.Start(messageUri);
             } catch (System.ComponentModel.Win32Exception) {
@@ -492,14 +492,15 @@ namespace Pritelio.CustomerService.Reporting {
 
         private static void WriteProcessEviroment(XmlWriter xmlWriter) {
             xmlWriter.WriteStartElement("Process");
-            var process = System.Diagnostics.Process.GetCurrentProcess();
-            xmlWriter.WriteElementString("PrivateMemorySize", process.PrivateMemorySize64.ToString(System.Globalization.CultureInfo.InvariantCulture));
-            xmlWriter.WriteElementString("WorkingSet", process.WorkingSet64.ToString(System.Globalization.CultureInfo.InvariantCulture));
-            xmlWriter.WriteElementString("PeakWorkingSet", process.PeakWorkingSet64.ToString(System.Globalization.CultureInfo.InvariantCulture));
-            xmlWriter.WriteElementString("MinWorkingSet", process.MinWorkingSet.ToString());
-            xmlWriter.WriteElementString("MaxWorkingSet", process.MaxWorkingSet.ToString());
-            xmlWriter.WriteElementString("NumberOfThreads", process.Threads.Count.ToString(System.Globalization.CultureInfo.InvariantCulture));
-            xmlWriter.WriteElementString("StartTime", process.StartTime.ToString("o", System.Globalization.CultureInfo.InvariantCulture));
+            using (var process = System.Diagnostics.Process.GetCurrentProcess()) {
+                xmlWriter.WriteElementString("PrivateMemorySize", process.PrivateMemorySize64.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                xmlWriter.WriteElementString("WorkingSet", process.WorkingSet64.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                xmlWriter.WriteElementString("PeakWorkingSet", process.PeakWorkingSet64.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                xmlWriter.WriteElementString("MinWorkingSet", process.MinWorkingSet.ToString());
+                xmlWriter.WriteElementString("MaxWorkingSet", process.MaxWorkingSet.ToString());
+                xmlWriter.WriteElementString("NumberOfThreads", process.Threads.Count.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                xmlWriter.WriteElementString("StartTime", process.StartTime.ToString("o", System.Globalization.CultureInfo.InvariantCulture));
+            }
             xmlWriter.WriteElementString("CurrentTime", DateTime.Now.ToString("o", System.Globalization.CultureInfo.InvariantCulture));
             xmlWriter.WriteEndElement();
         }
@@ -525,13 +526,16 @@ namespace Pritelio.CustomerService.Reporting {
         private static void WriteManagementValues(System.Xml.XmlWriter xmlWriter, string rootElementName, string elementName, string queryObject, Action<System.Xml.XmlWriter, System.Management.ManagementObject> action) {
             xmlWriter.WriteStartElement(rootElementName);
             try {
-                var searcher = new System.Management.ManagementObjectSearcher(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Select * from {0}", queryObject));
-                foreach (System.Management.ManagementObject management in searcher.Get()) {
-                    xmlWriter.WriteStartElement(elementName);
-                    try {
-                        action(xmlWriter, management);
-                    } finally {
-                        xmlWriter.WriteEndElement();
+                using (var searcher = new System.Management.ManagementObjectSearcher(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Select * from {0}", queryObject)))
+                using (var managementObjects = searcher.Get()) {
+                    foreach (System.Management.ManagementObject management in managementObjects) {
+                        xmlWriter.WriteStartElement(elementName);
+                        try {
+                            action(xmlWriter, management);
+                        } finally {
+                            xmlWriter.WriteEndElement();
+                            management.Dispose();
+                        }
                     }
                 }
             } catch(Exception ex) {

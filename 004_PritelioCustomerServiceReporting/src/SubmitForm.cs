@@ -330,6 +330,11 @@ namespace Pritelio.CustomerService.Reporting
 				contactable.Visible = true;
 				addressLabel.Visible = true;
 				emailAddress.Visible = true;
+				// Grows back from a request's height; defaultHeight is still 0 during construction.
+				if (Height < defaultHeight)
+				{
+					Height = defaultHeight;
+				}
 			}
 			else
 			{

@@ -12,7 +12,7 @@ namespace WcfRawDataReaderClient
 
         public Bitmap HeaderLogo
         {
-            get { return Properties.Resources.wizard_bar; }
+            get { return Properties.Resources.waters_wizard_header; }
         }
 
         public Bitmap HeaderTile

@@ -125,6 +125,7 @@ namespace WcfRawDataReaderClient
 
                 catch (EndpointNotFoundException)
                 {
+                    client.Abort();
                     client = null;
                 }
                 catch (FaultException exception)

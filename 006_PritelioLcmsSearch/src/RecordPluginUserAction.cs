@@ -54,13 +54,13 @@ namespace Pritelio.Lcms.Search
 
         /// <summary>
         /// Each public property becomes an attribute named after it, such as new { Count = 3 }
-        /// giving Count="3". The selection is lazy, so values are read each time Attributes is
-        /// enumerated.
+        /// giving Count="3"; a null value gives an empty one. The selection is lazy, so values are
+        /// read each time Attributes is enumerated.
         /// </summary>
         private static IEnumerable<XAttribute> ConvertToAttributes(object parameters)
         {
             return parameters.GetType().GetProperties()
-                .Select(x => new XAttribute(x.Name, x.GetValue(parameters, null)));
+                .Select(x => new XAttribute(x.Name, x.GetValue(parameters, null) ?? string.Empty));
         }
 
         public string Name { get; private set; }

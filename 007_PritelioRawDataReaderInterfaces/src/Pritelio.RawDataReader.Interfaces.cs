@@ -46,7 +46,9 @@ namespace Pritelio.RawDataReader.Interfaces
   {
     Unknown,
     Proteomics,
-    SmallMolecules
+    SmallMolecules,
+    WatersProteomics,
+    WatersMetabolomics
   }
 
   #endregion

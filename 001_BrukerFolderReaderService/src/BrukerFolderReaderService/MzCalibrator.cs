@@ -72,7 +72,7 @@ namespace BrukerFolderReaderService {
 			if (peak2 == null || peak1 == null || peak1.Intensity < IntensityCutoff)
 				return double.NaN;
 			double mzDelta = peak1.MZ - peak2.MZ + 1.00335483780 / calibrantCharge;
-			if (mzDelta > MzWindow / 10.0)
+			if (Math.Abs(mzDelta) > MzWindow / 10.0)
 				return double.NaN;
 			return calibrantMz - peak1.MZ;
 		}

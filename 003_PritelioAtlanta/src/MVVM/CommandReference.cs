@@ -42,11 +42,20 @@ namespace Pritelio.Atlanta.MVVM
             var newValue = e.NewValue as ICommand;
             if (oldValue != null)
             {
-                oldValue.CanExecuteChanged -= commandReference.CanExecuteChanged;
+                oldValue.CanExecuteChanged -= commandReference.OnCommandCanExecuteChanged;
             }
             if (newValue != null)
             {
-                newValue.CanExecuteChanged += commandReference.CanExecuteChanged;
+                newValue.CanExecuteChanged += commandReference.OnCommandCanExecuteChanged;
+            }
+        }
+
+        private void OnCommandCanExecuteChanged(object sender, EventArgs e)
+        {
+            var handler = CanExecuteChanged;
+            if (handler != null)
+            {
+                handler(this, e);
             }
         }
 

@@ -73,6 +73,12 @@ namespace Pritelio.Atlanta.MVVM
             base.RemoveItem(index);
         }
 
+        protected override void ClearItems()
+        {
+            this.ForEach(StopForwardingPropertyChangedEvents);
+            base.ClearItems();
+        }
+
         /// <summary>
         /// Matches are copied to a list first, because removing while enumerating the collection
         /// would throw.

@@ -14,7 +14,8 @@ namespace Pritelio.Atlanta.Program
 
         /// <summary>
         /// Read once from the entry assembly. When there is none, such as under unmanaged hosting,
-        /// Product and Company are empty while Version and StartupExe stay null.
+        /// Product and Company are empty while Version and StartupExe stay null. Either is empty too
+        /// when the entry assembly lacks its attribute.
         /// </summary>
         static ProgramVersionInfo()
         {
@@ -26,8 +27,8 @@ namespace Pritelio.Atlanta.Program
                 return;
             }
 
-            Product = entryAssembly.GetCustomAttribute<AssemblyProductAttribute>().Product;
-            Company = entryAssembly.GetCustomAttribute<AssemblyCompanyAttribute>().Company;
+            Product = entryAssembly.GetCustomAttribute<AssemblyProductAttribute>()?.Product ?? string.Empty;
+            Company = entryAssembly.GetCustomAttribute<AssemblyCompanyAttribute>()?.Company ?? string.Empty;
             Version = entryAssembly.GetName().Version;
             StartupExe = new FileInfo(entryAssembly.Location);
         }

@@ -84,15 +84,5 @@ namespace WcfRawDataReaderClient.Properties {
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
-        
-        /// <summary>
-        ///   Looks up a localized resource of type System.Drawing.Bitmap.
-        /// </summary>
-        internal static System.Drawing.Bitmap wizard_bar {
-            get {
-                object obj = ResourceManager.GetObject("wizard_bar", resourceCulture);
-                return ((System.Drawing.Bitmap)(obj));
-            }
-        }
     }
 }
