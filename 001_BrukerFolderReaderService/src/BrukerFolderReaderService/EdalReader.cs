@@ -10,7 +10,7 @@ namespace BrukerFolderReaderService {
 	public class EdalReader : IBrukerDataReader {
 		private readonly EDAL.IMSAnalysis analysis;
 		private readonly EDAL.IMSSpectrumCollection spectra;
-		private int curentScanNumber;
+		private int currentScanNumber;
 		private readonly ProfiledOrCentroided expectedMsDataType;
 
 		public EdalReader(System.IO.FileSystemInfo analysisFile, ProfiledOrCentroided expectedMsDataType) {
@@ -35,7 +35,7 @@ namespace BrukerFolderReaderService {
 		public bool MoveNext() {
 			RemoteSideScanData result = null;
 			// The counter starts at 0 and is pre-incremented, so the first index read is 1.
-			while (result == null && ++curentScanNumber <= spectra.Count) {
+			while (result == null && ++currentScanNumber <= spectra.Count) {
 				result = ReadCurrentScan();
 				if (result == null || result.Masses[0].Length == 0)
 					result = null;
@@ -45,7 +45,7 @@ namespace BrukerFolderReaderService {
 		}
 
 		private RemoteSideScanData ReadCurrentScan() {
-			EDAL.IMSSpectrum spectrum = spectra[curentScanNumber];
+			EDAL.IMSSpectrum spectrum = spectra[currentScanNumber];
 			var rt = TimeSpan.FromSeconds(spectrum.RetentionTime);
 			double precursorMz = ReadPrecursorMz(spectrum);
 			Polarity polarity = ReadPolarity(spectrum);
@@ -62,12 +62,12 @@ namespace BrukerFolderReaderService {
 			// percent complete.
 			return new RemoteSideScanData {
 				RemoteScanDescription = new RemoteSideScanDescription {
-					ScanNumber = curentScanNumber,
+					ScanNumber = currentScanNumber,
 					RetentionTime = rt,
 					IonizationPolarity = polarity,
 					PrecursorMz = precursorMz,
 					IndicatedDataType = data.Item3,
-					PercentComplete = (int)Math.Round(curentScanNumber * 100.0 / (double)spectra.Count)
+					PercentComplete = (int)Math.Round(currentScanNumber * 100.0 / spectra.Count)
 				},
 				Masses = new[]{ data.Item1 },
 				Intensities = new[] { data.Item2 }
@@ -98,10 +98,10 @@ namespace BrukerFolderReaderService {
 		private static Tuple<float[], float[], ProfiledOrCentroided> ReadSpectrum(EDAL.IMSSpectrum spectrum, ProfiledOrCentroided dataType) {
 			var spectrumType = dataType == ProfiledOrCentroided.Profiled ? EDAL.SpectrumTypes.SpectrumType_Profile : EDAL.SpectrumTypes.SpectrumType_Line;
 			object massesData, intensitiesData;
-			int num = spectrum.GetMassIntensityValues(spectrumType, out massesData, out intensitiesData);
+			int count = spectrum.GetMassIntensityValues(spectrumType, out massesData, out intensitiesData);
 			double[] masses = new double[0];
 			double[] intensities = new double[0];
-			if (num > 0) {
+			if (count > 0) {
 				masses = (double[])massesData;
 				intensities = (double[])intensitiesData;
 			}

@@ -40,7 +40,6 @@ namespace BrukerFolderReaderService {
 		private static bool LooksLikeCompassNotInstalledException(Exception ex) {
 			if (ex.Message.Contains("[CompassDataImpl::ctor]") &&
 				ex.Message.Contains("EDAL.MSAnalysisClass") &&
-				ex.Message.Contains("EDAL.IMSAnalysis2") &&
 				ex.Message.Contains("EDAL.IMSAnalysis2"))
 				return true;
 			if (ex.Message.Contains("[pwiz::CLI::msdata::ReaderList::read] Unknown exception"))

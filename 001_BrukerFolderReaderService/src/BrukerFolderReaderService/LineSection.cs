@@ -7,22 +7,22 @@ namespace BrukerFolderReaderService
     public class LineSection
     {
 		private readonly double gradient;
-		private readonly double intersect;
+		private readonly double intercept;
 
 		/// <summary>
 		/// Equal x values give an infinite or NaN gradient.
 		/// </summary>
 		public LineSection(double x0, double y0, double x1, double y1) {
 			gradient = (y1 - y0) / (x1 - x0);
-			intersect = y0 - gradient * x0;
+			intercept = y0 - gradient * x0;
 		}
 
 		public double Y(double x) {
-			return gradient * x + intersect;
+			return gradient * x + intercept;
 		}
 
 		public double X(double y) {
-			return (y - intersect) / gradient;
+			return (y - intercept) / gradient;
 		}
     }
 }

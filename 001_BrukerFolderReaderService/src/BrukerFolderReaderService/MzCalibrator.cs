@@ -114,8 +114,7 @@ namespace BrukerFolderReaderService {
 			int leftIndex = FindPeakEdgeIndex(peakIndex, intensities, -1);
 			int rightIndex = FindPeakEdgeIndex(peakIndex, intensities, +1);
 			var peakBuilder = new PeakModelBuilder();
-			int index;
-			for (index = leftIndex; index <= rightIndex; index++)
+			for (int index = leftIndex; index <= rightIndex; index++)
 				peakBuilder.Add(new LcmsSample(masses[index], intensities[index]), false);
 			if (leftIndex == rightIndex)
 				return null;

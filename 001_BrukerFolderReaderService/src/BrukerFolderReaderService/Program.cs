@@ -25,17 +25,17 @@ namespace BrukerFolderReaderService {
 			if (args.Length > 2 && args[0] == "DEBUG") {
 				string file = args[1];
 				ProfiledOrCentroided type = args[2].ToLowerInvariant().Contains("profile") ?ProfiledOrCentroided.Profiled : ProfiledOrCentroided.Centroided;
-				var reader1 = new BrukerFolderReader(new FileInfo(file), new NoMzCalibration(), type);
-				while (reader1.MoveNext()) {
+				var reader = new BrukerFolderReader(new FileInfo(file), new NoMzCalibration(), type);
+				while (reader.MoveNext()) {
 					Console.WriteLine("----------------------------");
-					Compare("Scannumber", reader1.Current.RemoteScanDescription.ScanNumber);
-					Compare("rt", reader1.Current.RemoteScanDescription.RetentionTime.TotalMinutes);
-					Compare("IonizationPolarity", (int)reader1.Current.RemoteScanDescription.IonizationPolarity);
-					Compare("IndicatedDataType", (int)reader1.Current.RemoteScanDescription.IndicatedDataType);
-					Compare("Masses.Length", reader1.Current.Masses.Length);
-					Compare("Intensities.Length", reader1.Current.Intensities.Length);
-					Compare("PrecursorMz", reader1.Current.RemoteScanDescription.PrecursorMz);
-					int pc = reader1.Current.RemoteScanDescription.PercentComplete;
+					Print("Scannumber", reader.Current.RemoteScanDescription.ScanNumber);
+					Print("rt", reader.Current.RemoteScanDescription.RetentionTime.TotalMinutes);
+					Print("IonizationPolarity", (int)reader.Current.RemoteScanDescription.IonizationPolarity);
+					Print("IndicatedDataType", (int)reader.Current.RemoteScanDescription.IndicatedDataType);
+					Print("Masses.Length", reader.Current.Masses.Length);
+					Print("Intensities.Length", reader.Current.Intensities.Length);
+					Print("PrecursorMz", reader.Current.RemoteScanDescription.PrecursorMz);
+					int pc = reader.Current.RemoteScanDescription.PercentComplete;
 					// Progress prints only when the rounded percentage rises.
 					if (pc > percentComplete) {
 						percentComplete = pc;
@@ -48,8 +48,8 @@ namespace BrukerFolderReaderService {
 			}
 		}
 
-		private static void Compare(string name, double edal) {
-			Console.WriteLine("{0} edal:{1}", name, edal);
+		private static void Print(string name, double value) {
+			Console.WriteLine("{0} edal:{1}", name, value);
 		}
 	}
 }
