@@ -117,14 +117,14 @@ namespace Pritelio.Atlanta.MVVM
         {
             // The local copy keeps a concurrent removal between the null check and the call from
             // causing a NullReferenceException.
-            PropertyChangedEventHandler handle = propertyChanged;
+            PropertyChangedEventHandler handler = propertyChanged;
 
-            if (handle != null)
+            if (handler != null)
             {
                 PropertyChangedEventArgs eventArgs = 
                     GetPropertyChangedEventArgs(propertyName);
 
-                handle(this, eventArgs);
+                handler(this, eventArgs);
             }
 
             // Runs even when nobody is subscribed.
@@ -132,12 +132,12 @@ namespace Pritelio.Atlanta.MVVM
         } 
 
         protected void RaisePropertyChanged<TProperty>(
-            Expression<Func<TProperty>> propertyExpresion)
+            Expression<Func<TProperty>> propertyExpression)
         {
             // Only a direct property access such as () => Value is accepted. A field, a method
             // call or a nested expression throws.
             var memberExpression =
-                propertyExpresion.Body as MemberExpression;
+                propertyExpression.Body as MemberExpression;
 
             if (memberExpression == null ||
                 !(memberExpression.Member is PropertyInfo) ||
@@ -147,7 +147,7 @@ namespace Pritelio.Atlanta.MVVM
                     CultureInfo.CurrentCulture,
                     "Expression must be of the form 'this.PropertyName'. " +
                         "Invalid expression '{0}'.",
-                    propertyExpresion),
+                    propertyExpression),
                     "propertyExpression");
             }
 

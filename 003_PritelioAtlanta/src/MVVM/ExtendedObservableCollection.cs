@@ -21,11 +21,11 @@ namespace Pritelio.Atlanta.MVVM
         /// <summary>
         /// Items go through Add so each one is hooked by InsertItem.
         /// </summary>
-        public ExtendedObservableCollection(IEnumerable<T> spotList = null)
+        public ExtendedObservableCollection(IEnumerable<T> items = null)
         {
-            if (spotList != null)
+            if (items != null)
             {
-                spotList.ForEach(Add);
+                items.ForEach(Add);
             }
         }
 
