@@ -67,10 +67,10 @@ namespace Pritelio.CustomerService.Reporting {
         }
         private static XmlNamespaceManager CreateNamespaceManager() {
             var nameTable = new NameTable();
-	        XmlNamespaceManager retVal = new XmlNamespaceManager(nameTable);
-            retVal.AddNamespace("crp", "urn://crs.pritelio.com/codebase/crashreport/1.0"); 
-            retVal.AddNamespace("crs", "urn://crs.pritelio.com/codebase/customerreport/1.0"); 
-            return retVal;
+	        XmlNamespaceManager manager = new XmlNamespaceManager(nameTable);
+            manager.AddNamespace("crp", "urn://crs.pritelio.com/codebase/crashreport/1.0"); 
+            manager.AddNamespace("crs", "urn://crs.pritelio.com/codebase/customerreport/1.0"); 
+            return manager;
         }
 
         public string Details {
@@ -115,10 +115,10 @@ namespace Pritelio.CustomerService.Reporting {
             using (var stream = new MemoryStream())
             {
                 WriteReportToStream(stream);
-                var myByteArray = new byte[stream.Length];
-                Array.Copy(stream.GetBuffer(), myByteArray, myByteArray.Length);
+                var reportBytes = new byte[stream.Length];
+                Array.Copy(stream.GetBuffer(), reportBytes, reportBytes.Length);
 
-                var result = service.SubmitReport(myByteArray);
+                var result = service.SubmitReport(reportBytes);
 
                 response = new MemoryStream();
 
@@ -300,8 +300,8 @@ namespace Pritelio.CustomerService.Reporting {
                 foreach (var item in extraDetailsItems) {
                     if (item.Value.WriteAsBase64) {
                         writer.WriteStartElement(item.Key);
-                        var myByteArray = System.Text.Encoding.UTF8.GetBytes(item.Value.Text);
-                        writer.WriteBase64(myByteArray, 0, myByteArray.Length);
+                        var textBytes = System.Text.Encoding.UTF8.GetBytes(item.Value.Text);
+                        writer.WriteBase64(textBytes, 0, textBytes.Length);
                         writer.WriteEndElement();
                     } else {
                         writer.WriteElementString(item.Key, item.Value.Text);
@@ -349,7 +349,7 @@ namespace Pritelio.CustomerService.Reporting {
                     WriteScreenDetails(writer);
                     WriteCpuDetails(writer);
                     WriteMemoryDetails(writer);
-                    WriteProcessEviroment(writer);
+                    WriteProcessEnvironment(writer);
                     WriteGraphicsDetails(writer);
                 }
                 writer.WriteEndElement();
@@ -410,8 +410,7 @@ namespace Pritelio.CustomerService.Reporting {
             try {
                 deviceContext = NativeMethods.CreateDC("DISPLAY", System.Windows.Forms.Screen.PrimaryScreen.DeviceName, null, IntPtr.Zero);
                 if (deviceContext != IntPtr.Zero) {
-                    var dpi = NativeMethods.GetDeviceCaps(deviceContext, 88 /* LOGPIXELSX */);
-                    return dpi;
+                    return NativeMethods.GetDeviceCaps(deviceContext, 88 /* LOGPIXELSX */);
                 }
                 return null;
             } finally {
@@ -490,7 +489,7 @@ namespace Pritelio.CustomerService.Reporting {
             xmlWriter.WriteEndElement();
         }
 
-        private static void WriteProcessEviroment(XmlWriter xmlWriter) {
+        private static void WriteProcessEnvironment(XmlWriter xmlWriter) {
             xmlWriter.WriteStartElement("Process");
             using (var process = System.Diagnostics.Process.GetCurrentProcess()) {
                 xmlWriter.WriteElementString("PrivateMemorySize", process.PrivateMemorySize64.ToString(System.Globalization.CultureInfo.InvariantCulture));
