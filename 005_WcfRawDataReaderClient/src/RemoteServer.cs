@@ -110,8 +110,7 @@ namespace WcfRawDataReaderClient
 
                     foreach (OperationDescription operation in client.ChannelFactory.Endpoint.Contract.Operations)
                     {
-                        var dataContractBehavior = operation.Behaviors.Find<DataContractSerializerOperationBehavior>() as
-                                                   DataContractSerializerOperationBehavior;
+                        var dataContractBehavior = operation.Behaviors.Find<DataContractSerializerOperationBehavior>();
                         if (dataContractBehavior != null)
                         {
                             // Raises the object graph limit on every operation; this must happen

@@ -11,12 +11,11 @@ namespace WcfRawDataReaderClient
     public class SingleBinGenericDataReader<TSingleBinReader> : IGenericDataReader
         where TSingleBinReader : ISingleBinRawSampleReader2, new()
     {
-        private readonly ISingleBinRawSampleReader2 singleBinReader = (ISingleBinRawSampleReader2)new TSingleBinReader();
+        private readonly ISingleBinRawSampleReader2 singleBinReader = new TSingleBinReader();
 
         public IDisposable CreateReader(string fileName, byte[] parameters)
         {
-            IDisposable reader = new ApplicationSideDictionaryScanReader(singleBinReader.CreateReader(fileName, parameters));
-            return reader;
+            return new ApplicationSideDictionaryScanReader(singleBinReader.CreateReader(fileName, parameters));
         }
 
         public IEnumerable<Stream> Streams(string fileName, byte[] parameters)
@@ -26,8 +25,7 @@ namespace WcfRawDataReaderClient
 
         public IDictionary<string, object> ReadNextScan(IDisposable reader)
         {
-            var nextScanInAppForm = ((ApplicationSideDictionaryScanReader)reader).TryReadNext();
-            return nextScanInAppForm;
+            return ((ApplicationSideDictionaryScanReader)reader).TryReadNext();
         }
 
         public XElement GetConversionDetails(IDisposable reader)

@@ -97,8 +97,8 @@ namespace ThermoRawFileReaderClient
 
         public IDisposable CreateReader(string fileName, Byte[] parameters)
         {
-            var assemblyLoc = Assembly.GetExecutingAssembly();
-            var path = Path.GetDirectoryName(assemblyLoc.Location);
+            var assembly = Assembly.GetExecutingAssembly();
+            var path = Path.GetDirectoryName(assembly.Location);
             // Resolves to the assembly folder, then ServiceFolder, then the chosen executable.
             var serviceExe = new FileInfo(Path.Combine(path, Path.Combine(ServiceFolder, ServiceExecutable)));
             return new ApplicationSideDictionaryScanReader(fileName, parameters, serviceExe);
