@@ -3,8 +3,8 @@ using System.IO;
 namespace Pritelio.Lcms.Search
 {
     /// <summary>
-    /// Declared in a file named for version 5 but numbered 6; callers bind to the interface name,
-    /// so the two must not be assumed to match.
+    /// Version 6 of the search-engine contract: it saves and loads its parameters and takes the
+    /// precursors to identify.
     /// </summary>
     public interface ILcmsSearchEngine6 : ILcmsSearchEngineDescription
     {
